@@ -1,0 +1,6 @@
+namespace com.galnotia.sw.core.system.drawing
+{
+    public class Image : BaseClass
+    {
+    }
+}
