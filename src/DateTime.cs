@@ -4,6 +4,11 @@ using System.Threading.Tasks;
 namespace com.galnotia.sw.core.system {
     public class DateTime : BaseClass {
         /// <summary>
+        /// The current UTC date and time, for callers inside com.galnotia.sw.core.system where DateTime names this class
+        /// </summary>
+        public static System.DateTime UtcNow { get { return System.DateTime.UtcNow; } }
+
+        /// <summary>
         /// Generate a DateTime string represenation (numeric) in format YYYMMDDHHMMSSMMM
         /// </summary>
         public async static Task<String> YyyyMmDdHhMmSsMmm(bool IsLocalTime = false) {

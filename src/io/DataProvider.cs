@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.FtpClient;
+using FluentFTP;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Globalization;
@@ -34,9 +34,9 @@ namespace com.galnotia.sw.core.system.io
         {
             switch (Provider)
             {
-                case ProviderEnum.FTP: return await Task.Run(() => DeleteFromFtp(System.IO.Path.Combine(Path, FileName).Replace("\\", "/")));
-                case ProviderEnum.SFTP: return await Task.Run(() => DeleteFromSftp(System.IO.Path.Combine(Path, FileName).Replace("\\", "/")));
-                case ProviderEnum.LOCAL: return await Task.Run(() => DeleteFromLocal(System.IO.Path.Combine(Path, FileName).Replace("\\", "/")));
+                case ProviderEnum.FTP: return await Task.Run(() => DeleteFromFtp(System.IO.Path.Combine(this.Path, Path, FileName).Replace("\\", "/")));
+                case ProviderEnum.SFTP: return await Task.Run(() => DeleteFromSftp(System.IO.Path.Combine(this.Path, Path, FileName).Replace("\\", "/")));
+                case ProviderEnum.LOCAL: return await Task.Run(() => DeleteFromLocal(System.IO.Path.Combine(this.Path, Path, FileName).Replace("\\", "/")));
             }
 
             return false;
@@ -533,6 +533,7 @@ namespace com.galnotia.sw.core.system.io
                 _Connection.Connect();
 
                 var SftpList = _Connection.ListDirectory(System.IO.Path.Combine(this.Path, Path).Replace("\\", "/"))
+                                                        .Where(x => x.Name != "." && x.Name != "..")
                                                         .Select(x => x.FullName)
                                                         .ToList();
 

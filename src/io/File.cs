@@ -174,8 +174,8 @@ namespace com.galnotia.sw.core.system.io
                     using (StreamWriter _StreamWriter = new StreamWriter(string.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName), Append, Encoding ?? Encoding.UTF8))
                     {
                         _StreamWriter.AutoFlush = true;
-                        if (WriteLine) await _StreamWriter.WriteLineAsync(Content);
-                        else await _StreamWriter.WriteAsync(Content);
+                        if (WriteLine) _StreamWriter.WriteLineAsync(Content).Wait();
+                        else _StreamWriter.WriteAsync(Content).Wait();
                         _StreamWriter.Flush();
                         _StreamWriter.Close();
                     }
@@ -643,7 +643,8 @@ namespace com.galnotia.sw.core.system.io
                     using (System.IO.MemoryMappedFiles.MemoryMappedFile _MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.OpenExisting(FileName.ToLower() + MemoryFile.EXT_MMF))
                     {
                         _StreamReader = new StreamReader(_MemoryMappedFile.CreateViewStream());
-                        String Content = _StreamReader.ReadLine();
+                        String Content = _StreamReader.ReadToEnd().TrimEnd('\0');
+                        Content = Content.Substring(0, Content.Length - System.Environment.NewLine.Length);
                         return Content;
                     }
                 }
@@ -838,9 +839,9 @@ namespace com.galnotia.sw.core.system.io
                     using (StreamWriter _StreamWriter = new StreamWriter(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName), Append, Encoding ?? System.Text.Encoding.Unicode))
                     {
                         _StreamWriter.AutoFlush = true;
-                        if (WriteLine) await _StreamWriter.WriteLineAsync(Content);
-                        else await _StreamWriter.WriteAsync(Content);
-                        await _StreamWriter.FlushAsync();
+                        if (WriteLine) _StreamWriter.WriteLineAsync(Content).Wait();
+                        else _StreamWriter.WriteAsync(Content).Wait();
+                        _StreamWriter.FlushAsync().Wait();
                         _StreamWriter.Close();
                     }
                 }
@@ -945,7 +946,7 @@ namespace com.galnotia.sw.core.system.io
                 {
                     using (StreamReader _StreamReader = new StreamReader(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName), Encoding ?? System.Text.Encoding.Unicode))
                     {
-                        return await _StreamReader.ReadToEndAsync();
+                        return _StreamReader.ReadToEndAsync().Result;
                     }
                 }
                 else { return String.Empty; }
