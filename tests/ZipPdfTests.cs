@@ -34,7 +34,7 @@ namespace com.galnotia.sw.core.tests
                 Assert.Equal(595, Document.GetPage(1).Width, 0);
                 Assert.Equal(842, Document.GetPage(1).Height, 0);
                 Assert.Equal("some text", string.Join(" ", Document.GetPage(1).GetWords().Select(x => x.Text)));
-                Assert.True(Document.GetPage(1).Letters[0].GlyphRectangle.Top > 842 - 40);
+                Assert.True(Document.GetPage(1).Letters[0].BoundingBox.Top > 842 - 40);
             }
 
             byte[] Joined = await Pdf.ConcatPdfsAsync(new List<byte[]>() { First, Encoding.UTF8.GetBytes("no pdf"), await Pdf.CreateEmptyPdfAsync("second page") });
