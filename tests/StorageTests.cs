@@ -86,6 +86,8 @@ namespace com.galnotia.sw.core.tests
         {
             Assert.True(MemoryFile.Write("m1", "line1\nline2"));
             Assert.Equal("line1\nline2", MemoryFile.Read("m1"));
+            Assert.True(MemoryFile.Write("m1", "l3"));
+            Assert.Equal("l3", MemoryFile.Read("m1"));
             Assert.True(await MemoryFile.WriteAsync("m2", "async"));
             Assert.Equal("async", await MemoryFile.ReadAsync("m2"));
             Assert.False(MemoryFile.Write("m3", ""));

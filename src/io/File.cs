@@ -567,6 +567,7 @@ namespace com.galnotia.sw.core.system.io
                     _MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(FileName.ToLower() + MemoryFile.EXT_MMF, System.Text.Encoding.UTF8.GetByteCount(Content));
                     _StreamWriter = new StreamWriter(_MemoryMappedFile.CreateViewStream());
                     _StreamWriter.WriteLine(Content);
+                    _StreamWriter.Write('\0'); //Ends the content before whatever a longer earlier write left in the view
                     _StreamWriter.Close();
                 }
 
@@ -643,7 +644,7 @@ namespace com.galnotia.sw.core.system.io
                     using (System.IO.MemoryMappedFiles.MemoryMappedFile _MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.OpenExisting(FileName.ToLower() + MemoryFile.EXT_MMF))
                     {
                         _StreamReader = new StreamReader(_MemoryMappedFile.CreateViewStream());
-                        String Content = _StreamReader.ReadToEnd().TrimEnd('\0');
+                        String Content = _StreamReader.ReadToEnd().Split('\0')[0];
                         Content = Content.Substring(0, Content.Length - System.Environment.NewLine.Length);
                         return Content;
                     }
