@@ -85,6 +85,8 @@ namespace com.galnotia.sw.core.tests
         public async Task MemoryFileGivesBackWhatWasWritten()
         {
             Assert.True(MemoryFile.Write("m1", "line1\nline2"));
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
             Assert.Equal("line1\nline2", MemoryFile.Read("m1"));
             Assert.True(MemoryFile.Write("m1", "l3"));
             Assert.Equal("l3", MemoryFile.Read("m1"));

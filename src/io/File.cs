@@ -526,6 +526,9 @@ namespace com.galnotia.sw.core.system.io
         private const string EXT_MMF = ".mmf";
         #endregion
 
+        //Holds each memory mapped file for the life of the process: one that nothing holds is released by the garbage collector, and its content with it
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.IO.MemoryMappedFiles.MemoryMappedFile> _MemoryMappedFiles = new System.Collections.Concurrent.ConcurrentDictionary<string, System.IO.MemoryMappedFiles.MemoryMappedFile>();
+
         #region CONSTRUCTORS
         /// <summary>
         /// Default constructor
@@ -565,6 +568,7 @@ namespace com.galnotia.sw.core.system.io
                 if (_Mutex.WaitOne())
                 {
                     _MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(FileName.ToLower() + MemoryFile.EXT_MMF, System.Text.Encoding.UTF8.GetByteCount(Content));
+                    _MemoryMappedFiles.GetOrAdd(FileName.ToLower(), _MemoryMappedFile);
                     _StreamWriter = new StreamWriter(_MemoryMappedFile.CreateViewStream());
                     _StreamWriter.WriteLine(Content);
                     _StreamWriter.Write('\0'); //Ends the content before whatever a longer earlier write left in the view
