@@ -74,6 +74,12 @@ namespace com.galnotia.sw.core.tests
             Assert.Equal("ünï+", await Xml.ReadAsync("x1.txt"));
             Assert.Equal("ünï+", Xml.Read("x1.txt"));
             Assert.Equal("", Xml.Read("missing.txt"));
+            System.IO.Directory.CreateDirectory("xd1");
+            System.IO.File.Delete("xd1/x2.txt");
+            Assert.True(Xml.Write("x2.txt", "Ĉu ŝi — 日本", "xd1", false));
+            Assert.Equal("Ĉu ŝi — 日本", Xml.Read("x2.txt", "xd1"));
+            Assert.Equal("Ĉu ŝi — 日本", await Xml.ReadAsync("x2.txt", "xd1"));
+            Assert.Equal("", Xml.Read("x1.txt", "xd1"));
 
             Assert.True(Xml.ConfigWrite(new XmlSettings() { Name = "x" }));
             Assert.Equal("x", Xml.ConfigRead<XmlSettings>().Name);

@@ -901,7 +901,7 @@ namespace com.galnotia.sw.core.system.io
             {
                 //Parameters check
                 if (String.IsNullOrEmpty(FileName)) throw new Exception("No file name was supplied");
-                if (!System.IO.File.Exists(Environment.AppPath(FileName))) throw new Exception("The file doesn't exist");
+                if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
                 try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
@@ -941,7 +941,7 @@ namespace com.galnotia.sw.core.system.io
             {
                 //Parameters check
                 if (String.IsNullOrEmpty(FileName)) throw new Exception("No file name was supplied");
-                if (!System.IO.File.Exists(Environment.AppPath(FileName))) throw new Exception("The file doesn't exist");
+                if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
                 try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
