@@ -42,7 +42,7 @@ namespace com.galnotia.sw.core.system {
 
         public long PhysicalMemoryLimit() {
             lock (this._lockObject) {
-                return System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+                using (System.Diagnostics.Process process = System.Diagnostics.Process.GetCurrentProcess()) return process.WorkingSet64;
             }
         }
     }

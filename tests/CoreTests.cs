@@ -104,6 +104,8 @@ namespace com.galnotia.sw.core.tests
             Assert.Equal("db1", ConnectionStringParser.GetKeyValue("Server=s1;Database=db1;User=u", "database"));
             Assert.Equal("a=b", await ConnectionStringParser.GetKeyValueAsync("Token=a=b", "Token"));
             Assert.Equal(string.Empty, ConnectionStringParser.GetKeyValue("Server=s1", "Database"));
+            Assert.Equal("db1", ConnectionStringParser.GetKeyValue("Server=s1; Database=db1; User=u", "Database"));
+            Assert.Equal("u", ConnectionStringParser.GetKeyValue("User ID=i;User=u", "User"));
         }
 
         [Fact]

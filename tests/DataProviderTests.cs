@@ -23,7 +23,9 @@ namespace com.galnotia.sw.core.tests
             string Folder = "sub" + Guid.NewGuid().ToString("N");
 
             Assert.True(await Provider.WriteAsync("a.bin", new byte[] { 1, 2, 3, 0, 255 }, Folder));
-            Assert.True(await Provider.WriteAsync("b.txt", new MemoryStream(Encoding.UTF8.GetBytes("hello")), Folder));
+            MemoryStream Written = new MemoryStream();
+            Written.Write(Encoding.UTF8.GetBytes("hello"), 0, 5); // left at its end, as after writing it
+            Assert.True(await Provider.WriteAsync("b.txt", Written, Folder));
             Assert.Equal(new byte[] { 1, 2, 3, 0, 255 }, await Provider.ReadByteAsync("a.bin", Folder));
             using (StreamReader Reader = new StreamReader(await Provider.ReadStreamAsync("b.txt", Folder)))
                 Assert.Equal("hello", Reader.ReadToEnd());
@@ -64,6 +66,9 @@ namespace com.galnotia.sw.core.tests
             DataProvider Provider = new DataProvider("provider=s3;host=h1;path=" + Root);
             Assert.Equal("h1", Provider.ExtractValueForKey("host"));
             Assert.Equal(string.Empty, Provider.ExtractValueForKey("port"));
+            Provider = new DataProvider("provider=s3;host=h1;hostname=h2; password=p=1;path=" + Root);
+            Assert.Equal("h1", Provider.ExtractValueForKey("host"));
+            Assert.Equal("p=1", Provider.ExtractValueForKey("password"));
             Assert.True(await Provider.WriteAsync("c.txt", new byte[] { 9 }, "u"));
             Assert.Equal(new byte[] { 9 }, System.IO.File.ReadAllBytes(Path.Combine(Root, "u", "c.txt")));
         }

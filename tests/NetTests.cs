@@ -39,6 +39,9 @@ namespace com.galnotia.sw.core.tests
                 Assert.True(await Smtp.SendAsync(new[] { "to2@example.test" }, "Second", "Body two", null, null, "from@example.test", Host, Port));
                 Assert.False(Smtp.Send(new string[0], "None", "x", null, null, "from@example.test", Host, Port));
                 Assert.False(await Smtp.SendAsync(null, "None", "x", null, null, "from@example.test", Host, Port));
+                // netDumbster offers no TLS: credentials, and the message with them, are not sent in clear
+                Assert.False(Smtp.Send(new[] { "to@example.test" }, "Plain", "x", null, null, "from@example.test", Host, Port, null, "user", "secret"));
+                Assert.False(await Smtp.SendAsync(new[] { "to@example.test" }, "Plain", "x", null, null, "from@example.test", Host, Port, null, "user", "secret"));
 
                 Assert.Equal(2, Server.ReceivedEmailCount);
                 SmtpMessage First = Server.ReceivedEmail.Single(x => x.Subject == "First");

@@ -19,9 +19,11 @@ namespace com.galnotia.sw.core.tests
         [Fact]
         public async Task FileWriteReadCopyMoveDeleteRotate()
         {
+            System.IO.File.Delete("w1.txt");
             Assert.True(File.Write("w1.txt", "hello"));
             Assert.True(File.Write("w1.txt", " world", "", true, false, null, false));
-            Assert.Equal("hello world", File.Read("w1.txt"));
+            Assert.True(File.Write("w1.txt", "!"));
+            Assert.Equal("hello world!", File.Read("w1.txt"));
             Assert.True(await File.WriteAsync("w1.txt", "async", "", false, true));
             Assert.Equal("async" + System.Environment.NewLine, await File.ReadAsync("w1.txt"));
             System.IO.Directory.CreateDirectory("fd1");
@@ -96,6 +98,8 @@ namespace com.galnotia.sw.core.tests
             Assert.Equal("line1\nline2", MemoryFile.Read("m1"));
             Assert.True(MemoryFile.Write("m1", "l3"));
             Assert.Equal("l3", MemoryFile.Read("m1"));
+            Assert.True(MemoryFile.Write("m1", new string('x', 5000)));
+            Assert.Equal(new string('x', 5000), MemoryFile.Read("m1"));
             Assert.True(await MemoryFile.WriteAsync("m2", "async"));
             Assert.Equal("async", await MemoryFile.ReadAsync("m2"));
             Assert.False(MemoryFile.Write("m3", ""));

@@ -19,11 +19,11 @@ namespace com.galnotia.sw.core.system.data
 
                 string[] rc = ConnectionString.Trim().Split(';');
 
-                String val = rc.SingleOrDefault(x => x.StartsWith(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
+                String val = rc.SingleOrDefault(x => x.Split('=')[0].Trim().Equals(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
 
                 if ((val == null) || (val?.Length <= 0)) throw new ArgumentException(String.Format("The Key Value ({0}) could not be found", Key));
 
-                String RealVal = rc.SingleOrDefault(x => x.StartsWith(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
+                String RealVal = rc.SingleOrDefault(x => x.Split('=')[0].Trim().Equals(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
 
                 if (String.IsNullOrWhiteSpace(RealVal))throw new ArgumentException(String.Format("The Key Value ({0}) could not be found", Key));
 

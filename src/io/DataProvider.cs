@@ -256,6 +256,7 @@ namespace com.galnotia.sw.core.system.io
                 if (Args[0].GetType().IsSubclassOf(typeof(Stream)))
                 {
                     var DataStream = Args[0] as Stream;
+                    DataStream.Seek(0, SeekOrigin.Begin);
                     _Connection.UploadFile(DataStream, SftpPath, true);
                 }
                 else if (Args[0].GetType() == typeof(Byte[]))
@@ -292,6 +293,7 @@ namespace com.galnotia.sw.core.system.io
                 if (Args[0].GetType().IsSubclassOf(typeof(Stream)))
                 {
                     var DataStream = Args[0] as Stream;
+                    DataStream.Seek(0, SeekOrigin.Begin);
                     await DataStream.CopyToAsync(FileStream);
                     await FileStream.FlushAsync();
                     FileStream.Close();
@@ -641,10 +643,10 @@ namespace com.galnotia.sw.core.system.io
             {
                 var ConnectionStringParts = this.ConnectionString.Split(';');
 
-                if (!ConnectionStringParts.Any(x => x.ToLowerInvariant().StartsWith(Key.ToLowerInvariant()))) return string.Empty;
+                if (!ConnectionStringParts.Any(x => x.Split('=')[0].Trim().ToLowerInvariant() == Key.ToLowerInvariant())) return string.Empty;
 
-                var _ParamKeyPart = ConnectionStringParts.SingleOrDefault(x => x.ToLowerInvariant().StartsWith(Key.ToLowerInvariant()));
-                var _ParamSplit   = _ParamKeyPart.Split('=');
+                var _ParamKeyPart = ConnectionStringParts.SingleOrDefault(x => x.Split('=')[0].Trim().ToLowerInvariant() == Key.ToLowerInvariant());
+                var _ParamSplit   = _ParamKeyPart.Split(new[] { '=' }, 2);
                 
                 if (_ParamSplit.Length != 2)
                     throw new ArgumentException(string.Format("Invalid {0} formatting. Passed: {1}", Key, _ParamKeyPart));

@@ -46,11 +46,11 @@ namespace com.galnotia.sw.core.system.io
                 if (!System.IO.File.Exists(System.IO.Path.Combine(appPath, FileName))) throw new Exception("File does not exists");
                 try
                 {
-                    _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + File.EXT_MUTEX);
+                    _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX);
                 }
                 catch (Exception)
                 {
-                    _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + File.EXT_MUTEX);
+                    _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX);
                 }
 
                 if (_Mutex.WaitOne())
@@ -104,13 +104,13 @@ namespace com.galnotia.sw.core.system.io
 
                 string appPath = Environment.AppPath(Path);
 
-                if (Overwrite)
+                if (Overwrite && !Append)
                 { 
                     if (System.IO.File.Exists(System.IO.Path.Combine(appPath, FileName))) System.IO.File.Delete(System.IO.Path.Combine(appPath, FileName)); 
                 }
 
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -160,13 +160,13 @@ namespace com.galnotia.sw.core.system.io
 
                 string appPath = Environment.AppPath(Path);
 
-                if (Overwrite)
+                if (Overwrite && !Append)
                 { 
                     if (System.IO.File.Exists(System.IO.Path.Combine(appPath, FileName))) System.IO.File.Delete(System.IO.Path.Combine(appPath, FileName)); 
                 }
 
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -214,8 +214,8 @@ namespace com.galnotia.sw.core.system.io
 
                 string appPath = Environment.AppPath(Path);
 
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + File.EXT_MUTEX); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -567,8 +567,10 @@ namespace com.galnotia.sw.core.system.io
 
                 if (_Mutex.WaitOne())
                 {
-                    _MemoryMappedFile = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(FileName.ToLower() + MemoryFile.EXT_MMF, System.Text.Encoding.UTF8.GetByteCount(Content));
-                    _MemoryMappedFiles.GetOrAdd(FileName.ToLower(), _MemoryMappedFile);
+                    long _Size = System.Text.Encoding.UTF8.GetByteCount(Content + System.Environment.NewLine) + 1; //The content, its new line and the '\0' that ends it
+                    if (_MemoryMappedFiles.TryGetValue(FileName.ToLower(), out _MemoryMappedFile))
+                        using (Stream _View = _MemoryMappedFile.CreateViewStream()) if (_View.Length < _Size && _MemoryMappedFiles.TryRemove(FileName.ToLower(), out _MemoryMappedFile)) _MemoryMappedFile.Dispose(); //Too small for this content: released, so that it is made again with room for it
+                    _MemoryMappedFile = _MemoryMappedFiles.GetOrAdd(FileName.ToLower(), x => System.IO.MemoryMappedFiles.MemoryMappedFile.CreateOrOpen(x + MemoryFile.EXT_MMF, _Size));
                     _StreamWriter = new StreamWriter(_MemoryMappedFile.CreateViewStream());
                     _StreamWriter.WriteLine(Content);
                     _StreamWriter.Write('\0'); //Ends the content before whatever a longer earlier write left in the view
@@ -761,8 +763,8 @@ namespace com.galnotia.sw.core.system.io
                 if (String.IsNullOrEmpty(FileName) || String.IsNullOrEmpty(Content)) throw new Exception("No file name or content was supplied");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -808,7 +810,7 @@ namespace com.galnotia.sw.core.system.io
             }
             finally
             {
-                if (_Mutex != null) _Mutex.ReleaseMutex();
+                if (_Mutex != null) { _Mutex.ReleaseMutex(); _Mutex.Dispose(); }
             }
         }
 
@@ -835,8 +837,8 @@ namespace com.galnotia.sw.core.system.io
                 if (String.IsNullOrEmpty(FileName) || String.IsNullOrEmpty(Content)) throw new Exception("No file name or content was supplied");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -882,7 +884,7 @@ namespace com.galnotia.sw.core.system.io
             }
             finally
             {
-                if (_Mutex != null) _Mutex.ReleaseMutex();
+                if (_Mutex != null) { _Mutex.ReleaseMutex(); _Mutex.Dispose(); }
             }
         }
         
@@ -904,8 +906,8 @@ namespace com.galnotia.sw.core.system.io
                 if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -922,7 +924,7 @@ namespace com.galnotia.sw.core.system.io
             }
             finally
             {
-                if (_Mutex != null) _Mutex.ReleaseMutex();
+                if (_Mutex != null) { _Mutex.ReleaseMutex(); _Mutex.Dispose(); }
             }
         }
 
@@ -944,8 +946,8 @@ namespace com.galnotia.sw.core.system.io
                 if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower() + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower() + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -962,7 +964,7 @@ namespace com.galnotia.sw.core.system.io
             }
             finally
             {
-                if (_Mutex != null) _Mutex.ReleaseMutex();
+                if (_Mutex != null) { _Mutex.ReleaseMutex(); _Mutex.Dispose(); }
             }
         }
 

@@ -31,8 +31,8 @@ namespace com.galnotia.sw.core.system.io
                 if (string.IsNullOrEmpty(DirectoryName))
                     throw new Exception("No DirectoryName received");
 
-                try { DirectoryLock = Mutex.OpenExisting(@"Global\" + DirectoryName.ToLower() + EXT_MUTEX); }
-                catch (Exception) { DirectoryLock = new Mutex(false, @"Global\" + DirectoryName.ToLower() + EXT_MUTEX); }
+                try { DirectoryLock = Mutex.OpenExisting(@"Global\" + DirectoryName.ToLower().Replace('\\', '/') + EXT_MUTEX); }
+                catch (Exception) { DirectoryLock = new Mutex(false, @"Global\" + DirectoryName.ToLower().Replace('\\', '/') + EXT_MUTEX); }
 
                 if (DirectoryLock.WaitOne())
                 {
@@ -93,8 +93,8 @@ namespace com.galnotia.sw.core.system.io
                 if (string.IsNullOrEmpty(DirectoryName))
                     throw new Exception("No DirectoryName received");
 
-                try { DirectoryLock = Mutex.OpenExisting(@"Global\" + DirectoryName.ToLower() + EXT_MUTEX); }
-                catch (Exception) { DirectoryLock = new Mutex(false, @"Global\" + DirectoryName.ToLower() + EXT_MUTEX); }
+                try { DirectoryLock = Mutex.OpenExisting(@"Global\" + DirectoryName.ToLower().Replace('\\', '/') + EXT_MUTEX); }
+                catch (Exception) { DirectoryLock = new Mutex(false, @"Global\" + DirectoryName.ToLower().Replace('\\', '/') + EXT_MUTEX); }
 
                 if (DirectoryLock.WaitOne())
                 {

@@ -51,7 +51,10 @@ namespace com.galnotia.sw.core.system.net
                 using (client = new SmtpClient(Host, Port))
                 {
                     if (!string.IsNullOrWhiteSpace(Username) && !string.IsNullOrWhiteSpace(Password))
+                    {
                         client.Credentials = new NetworkCredential(Username, Password);
+                        client.EnableSsl = true; //Credentials and message only over TLS (STARTTLS)
+                    }
 
                     MailAddress MAFrom = new MailAddress(From, From);
                     IEnumerable<MailAddress> MATos = Tos.Select(x => new MailAddress(x, x));
@@ -137,7 +140,10 @@ namespace com.galnotia.sw.core.system.net
                 using (client = new SmtpClient(Host, Port))
                 {
                     if (!string.IsNullOrWhiteSpace(Username) && !string.IsNullOrWhiteSpace(Password))
+                    {
                         client.Credentials = new NetworkCredential(Username, Password);
+                        client.EnableSsl = true; //Credentials and message only over TLS (STARTTLS)
+                    }
 
                     MailAddress MAFrom = new MailAddress(From, From);
                     IEnumerable<MailAddress> MATos = Tos.Select(x => new MailAddress(x, x));

@@ -116,6 +116,7 @@ namespace com.galnotia.sw.core.system.runtime.serialization.json
             {
                 case ExpressionType.Lambda:
                     ParameterExpression[] LambdaParameters = Node["Parameters"].Select(x => Expression.Parameter(ReadType((string)x["Type"]), (string)x["Name"])).ToArray();
+                    Parameters = new Dictionary<string, ParameterExpression>(Parameters); //The lambda's own parameters stand only in its body
                     foreach (ParameterExpression Parameter in LambdaParameters) Parameters[Parameter.Name] = Parameter;
 
                     return Expression.Lambda(Type, Read(Node["Body"], Parameters), LambdaParameters);
