@@ -44,25 +44,25 @@ namespace com.galnotia.sw.core.system.io
             }
             catch (Exception ErrorException)
             {
-                using (StreamWriter _Txtw = new StreamWriter(Environment.AppPath("com.galnotia.sw.atomicerror.log"), true))
+                using (StreamWriter _StreamWriter = new StreamWriter(Environment.AppPath("com.galnotia.sw.atomicerror.log"), true))
                 {
-                    _Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    _Txtw.WriteLine("LOCATION       : com.galnotia.sw.core.io");
-                    _Txtw.WriteLine("CLASS          : Directory()");
-                    _Txtw.WriteLine("METHOD         : Create(String DirectoryName, String UnderlyingPath = \"\")");
-                    _Txtw.WriteLine("TIMESTAMP UTC  : " + DateTime.UtcNow.ToString());
-                    _Txtw.WriteLine("ERROR MSG      : " + ErrorException.Message);
-                    _Txtw.WriteLine("ERROR STACK    :");
-                    _Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    _Txtw.WriteLine("");
-                    _Txtw.WriteLine(ErrorException.ToString());
-                    _Txtw.WriteLine("");
-                    _Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    _Txtw.WriteLine("END OF ERROR");
-                    _Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    _Txtw.WriteLine("");_Txtw.WriteLine("");_Txtw.WriteLine("");
-                    _Txtw.Flush();
-                    _Txtw.Close();
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("LOCATION       : com.galnotia.sw.core.io");
+                    _StreamWriter.WriteLine("CLASS          : Directory()");
+                    _StreamWriter.WriteLine("METHOD         : Create(String DirectoryName, String UnderlyingPath = \"\")");
+                    _StreamWriter.WriteLine("TIMESTAMP UTC  : " + DateTime.UtcNow.ToString());
+                    _StreamWriter.WriteLine("ERROR MSG      : " + ErrorException.Message);
+                    _StreamWriter.WriteLine("ERROR STACK    :");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("");
+                    _StreamWriter.WriteLine(ErrorException.ToString());
+                    _StreamWriter.WriteLine("");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("END OF ERROR");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("");_StreamWriter.WriteLine("");_StreamWriter.WriteLine("");
+                    _StreamWriter.Flush();
+                    _StreamWriter.Close();
                 }
 
                 return false;
@@ -109,25 +109,25 @@ namespace com.galnotia.sw.core.system.io
             }
             catch (Exception ErrorException)
             {
-                using (StreamWriter Txtw = new StreamWriter(Environment.AppPath("com.galnotia.sw.atomicerror.log"), true))
+                using (StreamWriter _StreamWriter = new StreamWriter(Environment.AppPath("com.galnotia.sw.atomicerror.log"), true))
                 {
-                    Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    Txtw.WriteLine("LOCATION       : com.galnotia.sw.core.io");
-                    Txtw.WriteLine("CLASS          : Directory()");
-                    Txtw.WriteLine("METHOD         : Delete(String DirectoryName, String UnderlyingPath = \"\", Boolean Recursive = true)");
-                    Txtw.WriteLine("TIMESTAMP UTC  : " + DateTime.UtcNow.ToString());
-                    Txtw.WriteLine("ERROR MSG      : " + ErrorException.Message);
-                    Txtw.WriteLine("ERROR STACK    :");
-                    Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    Txtw.WriteLine("");
-                    Txtw.WriteLine(ErrorException.ToString());
-                    Txtw.WriteLine("");
-                    Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    Txtw.WriteLine("END OF ERROR");
-                    Txtw.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
-                    Txtw.WriteLine("");Txtw.WriteLine("");Txtw.WriteLine("");
-                    Txtw.Flush();
-                    Txtw.Close();
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("LOCATION       : com.galnotia.sw.core.io");
+                    _StreamWriter.WriteLine("CLASS          : Directory()");
+                    _StreamWriter.WriteLine("METHOD         : Delete(String DirectoryName, String UnderlyingPath = \"\", Boolean Recursive = true)");
+                    _StreamWriter.WriteLine("TIMESTAMP UTC  : " + DateTime.UtcNow.ToString());
+                    _StreamWriter.WriteLine("ERROR MSG      : " + ErrorException.Message);
+                    _StreamWriter.WriteLine("ERROR STACK    :");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("");
+                    _StreamWriter.WriteLine(ErrorException.ToString());
+                    _StreamWriter.WriteLine("");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("END OF ERROR");
+                    _StreamWriter.WriteLine("- - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - - -");
+                    _StreamWriter.WriteLine("");_StreamWriter.WriteLine("");_StreamWriter.WriteLine("");
+                    _StreamWriter.Flush();
+                    _StreamWriter.Close();
                 }
 
                 return false;
