@@ -70,13 +70,11 @@ namespace com.galnotia.sw.core.system.net
                     xdocSoapData.Load(soapdataMS);
 
                     int bodyStartPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("<{0}:{1}", SoapPrefix.ToUpper(), BodyTag.ToUpper()));
-                    int tmp01 = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition);
-                    int startPosition = tmp01 + 1;
+                    int startPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition) + 1;
 
                     int bodyEndPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("</{0}:{1}>", SoapPrefix.ToUpper(), BodyTag.ToUpper())) - 1;
 
-                    string strPackageBody = xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
-                    return strPackageBody;
+                    return xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
                 }
             }
             catch (Exception)
@@ -105,13 +103,11 @@ namespace com.galnotia.sw.core.system.net
                     xdocSoapData.Load(soapdataMS);
 
                     int bodyStartPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("<{0}:{1}", SoapPrefix.ToUpper(), BodyTag.ToUpper()));
-                    int tmp01 = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition);
-                    int startPosition = tmp01 + 1;
+                    int startPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition) + 1;
 
                     int bodyEndPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("</{0}:{1}>", SoapPrefix.ToUpper(), BodyTag.ToUpper())) - 1;
 
-                    string strPackageBody = xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
-                    return strPackageBody;
+                    return xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
                 }
             }
             catch (Exception)
@@ -140,13 +136,11 @@ namespace com.galnotia.sw.core.system.net
                     xdocSoapData.Load(soapdataMS);
 
                     int bodyStartPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("<{0}:{1}", SoapPrefix.ToUpper(), BodyTag.ToUpper()));
-                    int tmp01 = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition);
-                    int startPosition = tmp01 + 1;
+                    int startPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(">", bodyStartPosition) + 1;
 
                     int bodyEndPosition = xdocSoapData.OuterXml.ToUpper().IndexOf(string.Format("</{0}:{1}>", SoapPrefix.ToUpper(), BodyTag.ToUpper())) - 1;
 
-                    string strPackageBody = xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
-                    return strPackageBody;
+                    return xdocSoapData.OuterXml.Substring(startPosition, (bodyEndPosition - startPosition) + 1);
                 }
             }
             catch (Exception)
