@@ -17,17 +17,13 @@ namespace com.galnotia.sw.core.system.data
             {
                 if (String.IsNullOrWhiteSpace(ConnectionString) || String.IsNullOrWhiteSpace(Key)) throw new ArgumentException("Wrong parameter received");
 
-                string[] rc = ConnectionString.Trim().Split(';');
+                string[] Pairs = ConnectionString.Trim().Split(';');
 
-                String val = rc.SingleOrDefault(x => x.Split('=')[0].Trim().Equals(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
+                String Pair = Pairs.SingleOrDefault(x => x.Split('=')[0].Trim().Equals(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
 
-                if ((val == null) || (val?.Length <= 0)) throw new ArgumentException(String.Format("The Key Value ({0}) could not be found", Key));
+                if ((Pair == null) || (Pair?.Length <= 0)) throw new ArgumentException(String.Format("The Key Value ({0}) could not be found", Key));
 
-                String RealVal = rc.SingleOrDefault(x => x.Split('=')[0].Trim().Equals(Key.Trim(), StringComparison.InvariantCultureIgnoreCase));
-
-                if (String.IsNullOrWhiteSpace(RealVal))throw new ArgumentException(String.Format("The Key Value ({0}) could not be found", Key));
-
-                return RealVal.Split(new[] { '=' }, 2)[1].Trim();
+                return Pair.Split(new[] { '=' }, 2)[1].Trim();
             }
             catch (Exception)
             {
