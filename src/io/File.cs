@@ -13,7 +13,7 @@ namespace com.galnotia.sw.core.system.io
     public class File : BaseClass
     {
         #region CONSTANTS
-        private const string EXT_MUTEX = ".file.mutex";
+        internal const string EXT_MUTEX = ".file.mutex";
         #endregion
 
         #region CONSTRUCTORS
@@ -282,10 +282,10 @@ namespace com.galnotia.sw.core.system.io
         /// <returns>True on success. False on failure</returns>
         public static async Task<bool> DeleteAsync(string FileName)
         {
-            return await Task.Run(new Func<bool>(() =>
+            return await Task.Run(() =>
             {
                 return Delete(FileName);
-            }));
+            });
         }
 
         /// <summary>
@@ -319,10 +319,10 @@ namespace com.galnotia.sw.core.system.io
         /// <returns>True on success. False on failure</returns>
         public static async Task<bool> CopyAsync(string FileNameSource, string FileNameDestination)
         {
-            return await Task.Run(new Func<bool>(() =>
+            return await Task.Run(() =>
             {
                 return Copy(FileNameSource, FileNameDestination);
-            }));
+            });
         }
 
         /// <summary>
@@ -437,10 +437,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Move(FileNameSource, FileNameDestination);
-                }));
+                });
             }
             catch (Exception)
             { 
@@ -501,10 +501,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Rotate(FileName, ShadowCopies);
-                }));
+                });
             }
             catch (Exception)
             {
@@ -763,8 +763,8 @@ namespace com.galnotia.sw.core.system.io
                 if (String.IsNullOrEmpty(FileName) || String.IsNullOrEmpty(Content)) throw new Exception("No file name or content was supplied");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -837,8 +837,8 @@ namespace com.galnotia.sw.core.system.io
                 if (String.IsNullOrEmpty(FileName) || String.IsNullOrEmpty(Content)) throw new Exception("No file name or content was supplied");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -906,8 +906,8 @@ namespace com.galnotia.sw.core.system.io
                 if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -946,8 +946,8 @@ namespace com.galnotia.sw.core.system.io
                 if (!System.IO.File.Exists(String.IsNullOrEmpty(Path) ? Environment.AppPath(FileName) : System.IO.Path.Combine(Path, FileName))) throw new Exception("The file doesn't exist");
 
                 //Sychronization
-                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
-                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + @".file.mutex"); }
+                try { _Mutex = Mutex.OpenExisting(@"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
+                catch (Exception) { _Mutex = new Mutex(false, @"Global\" + FileName.ToLower().Replace('\\', '/') + File.EXT_MUTEX); }
 
                 if (_Mutex.WaitOne())
                 {
@@ -1051,10 +1051,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Delete(FileName);
-                }));
+                });
             }
             catch (Exception)
             {
@@ -1097,10 +1097,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Copy(FileNameSource, FileNameDestination);
-                }));
+                });
             }
             catch (Exception)
             {
@@ -1146,10 +1146,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Move(FileNameSource, FileNameDestination);
-                }));
+                });
             }
             catch (Exception)
             {
@@ -1211,10 +1211,10 @@ namespace com.galnotia.sw.core.system.io
         {
             try
             {
-                return await Task.Run(new Func<bool>(() =>
+                return await Task.Run(() =>
                 {
                     return Rotate(FileName, ShadowCopies);
-                }));
+                });
             }
             catch (Exception)
             {
