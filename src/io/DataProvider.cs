@@ -608,8 +608,7 @@ namespace com.galnotia.sw.core.system.io
         ////////////////////////////////////////////////////////////////////////
         private bool DirectoryExistsFromLocal(string Path)
         {
-            var DirectoryExists = System.IO.Directory.Exists(System.IO.Path.Combine(this.Path, Path));
-            return DirectoryExists;
+            return System.IO.Directory.Exists(System.IO.Path.Combine(this.Path, Path));
         }
         ////////////////////////////////////////////////////////////////////////
         

@@ -17,8 +17,7 @@ namespace com.galnotia.sw.core.system.linq.expressions.expression
         {
             return await Task.Run(async () =>
             {
-                object Model = Expression;
-                return JsonConvert.SerializeObject(Model, await Converter.GetDefaultSettings<T>());
+                return JsonConvert.SerializeObject(Expression, await Converter.GetDefaultSettings<T>());
             });
         }
 
