@@ -37,6 +37,11 @@ namespace com.galnotia.sw.core.tests
                 Assert.True(Document.GetPage(1).Letters[0].BoundingBox.Top > 842 - 40);
             }
 
+            using (PdfDocument Document = PdfDocument.Open(await Pdf.CreateEmptyPdfAsync("Grüße aus Zürich, café")))
+            {
+                Assert.Equal("Grüße aus Zürich, café", Document.GetPage(1).Text);
+            }
+
             byte[] Joined = await Pdf.ConcatPdfsAsync(new List<byte[]>() { First, Encoding.UTF8.GetBytes("no pdf"), await Pdf.CreateEmptyPdfAsync("second page") });
             using (PdfDocument Document = PdfDocument.Open(Joined))
             {

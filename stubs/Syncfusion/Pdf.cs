@@ -3,11 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Text;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf.Parsing;
-using UglyToad.PdfPig.Core;
-using UglyToad.PdfPig.Fonts.Standard14Fonts;
 using UglyToad.PdfPig.Writer;
 
 namespace Syncfusion.Pdf
@@ -67,22 +67,50 @@ namespace Syncfusion.Pdf
                         continue;
                     }
 
-                    PdfPage Page = (PdfPage)Part;
-                    PdfPageBuilder PageBuilder = Builder.AddPage(Page.Size.Width, Page.Size.Height);
-                    foreach (PdfGraphics.Text Text in Page.Graphics.Texts)
-                    {
-                        Color Color = Text.Brush.Color;
-                        PageBuilder.SetTextAndFillColor(Color.R, Color.G, Color.B);
-                        Standard14Font Font = (Standard14Font)Enum.Parse(typeof(Standard14Font), Text.Font.Family.ToString());
-                        // Syncfusion measures from the page's top-left corner, PDF from its bottom-left: the point is the text's top
-                        PdfPoint Baseline = new PdfPoint(Text.Point.X, Page.Size.Height - Text.Point.Y - Text.Font.Size);
-                        PageBuilder.AddText(Text.Value, Text.Font.Size, Baseline, Builder.AddStandard14Font(Font));
-                    }
+                    using (UglyToad.PdfPig.PdfDocument Drawn = UglyToad.PdfPig.PdfDocument.Open(Draw((PdfPage)Part))) Builder.AddPage(Drawn, 1);
                 }
 
                 byte[] Data = Builder.Build();
                 Output.Write(Data, 0, Data.Length);
             }
+        }
+
+        // PdfPig's builder writes its standard fonts with /StandardEncoding, which holds no accented letters: a drawn page is
+        // written here as a one-page PDF whose fonts use /WinAnsiEncoding, the text as code page 1252 bytes
+        private static byte[] Draw(PdfPage Page)
+        {
+            Encoding Ansi = Encoding.GetEncoding(1252, EncoderFallback.ExceptionFallback, DecoderFallback.ExceptionFallback);
+            List<string> Objects = new List<string>() { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", null, null };
+            StringBuilder Content = new StringBuilder(), Fonts = new StringBuilder();
+            for (int i = 0; i < Page.Graphics.Texts.Count; i++)
+            {
+                PdfGraphics.Text Text = Page.Graphics.Texts[i];
+                Color Color = Text.Brush.Color;
+                // Syncfusion measures from the page's top-left corner, PDF from its bottom-left: the point is the text's top
+                Content.AppendFormat(CultureInfo.InvariantCulture, "BT /F{0} {1} Tf {2} {3} {4} rg {5} {6} Td (", i, Text.Font.Size,
+                    Color.R / 255f, Color.G / 255f, Color.B / 255f, Text.Point.X, Page.Size.Height - Text.Point.Y - Text.Font.Size);
+                foreach (char Character in Text.Value) Content.Append("()\\".IndexOf(Character) < 0 ? "" : "\\").Append(Character);
+                Content.Append(") Tj ET\n");
+                Fonts.Append($"/F{i} {Objects.Count + 1} 0 R ");
+                Objects.Add($"<< /Type /Font /Subtype /Type1 /BaseFont /{Text.Font.Family} /Encoding /WinAnsiEncoding >>");
+            }
+            Objects[2] = string.Format(CultureInfo.InvariantCulture, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {0} {1}] /Resources << /Font << {2}>> >> /Contents 4 0 R >>",
+                Page.Size.Width, Page.Size.Height, Fonts);
+            Objects[3] = $"<< /Length {Content.Length} >>\nstream\n{Content}endstream";
+
+            // Code page 1252 has one byte a character, so the offsets are the string's lengths
+            StringBuilder File = new StringBuilder("%PDF-1.4\n");
+            List<int> Offsets = new List<int>();
+            for (int i = 0; i < Objects.Count; i++)
+            {
+                Offsets.Add(File.Length);
+                File.Append($"{i + 1} 0 obj\n{Objects[i]}\nendobj\n");
+            }
+            int Xref = File.Length;
+            File.Append($"xref\n0 {Objects.Count + 1}\n0000000000 65535 f \n");
+            foreach (int Offset in Offsets) File.Append($"{Offset:D10} 00000 n \n");
+            File.Append($"trailer\n<< /Size {Objects.Count + 1} /Root 1 0 R >>\nstartxref\n{Xref}\n%%EOF\n");
+            return Ansi.GetBytes(File.ToString());
         }
 
         public void Close(bool Completely) { Dispose(); }
